@@ -75,7 +75,7 @@ namespace StinkyPaintingReplacement
         /// loaded scene.
         /// </summary>
         [HarmonyPatch(typeof(LoadingUI), "LevelAnimationComplete")]
-        public class LevelGenerator_PlayerSpawn_Patch
+        public class LoadingUI_LevelAnimationComplete_Patch
         {
             [HarmonyPostfix]
             static void Postfix()
