@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 namespace StinkyPaintingReplacement
 {
-    [BepInPlugin(modUID, "Painting Replacement", modVersion)]
+    [BepInPlugin(modUID, modName, modVersion)]
     public class StinkyPaintingReplacementBase : BaseUnityPlugin
     {
         internal ManualLogSource logger;
