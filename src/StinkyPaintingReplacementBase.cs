@@ -33,7 +33,7 @@ namespace StinkyPaintingReplacement
 
             LoadMaterials();
             ApplyPatches();
-            logger.LogInfo($"Successfully loaded assets for Stinky Painting Replacement mod!");
+            logger.LogInfo("Successfully loaded assets for Stinky Painting Replacement mod!");
         }
 
         private void ApplyPatches()
